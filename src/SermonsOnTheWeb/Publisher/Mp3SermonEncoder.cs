@@ -17,7 +17,7 @@ namespace SermonsOnTheWeb.Publisher {
 
             base.BeginEncode( callback, state );
 
-            if ( Destination == EncodingDestination.Web ) {
+            if ( Destination == AudioFileDestination.Web ) {
                 bitRate = AppSettings.Instance.WebAudioBitRate;
                 frequency = AppSettings.Instance.WebAudioFrequency;
             }

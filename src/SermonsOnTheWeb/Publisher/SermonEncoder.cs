@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 
-using USBPreacher.Media;
 
 namespace SermonsOnTheWeb.Publisher {
 	/// <summary>

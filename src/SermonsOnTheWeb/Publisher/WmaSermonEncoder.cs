@@ -14,7 +14,7 @@ namespace SermonsOnTheWeb.Publisher {
             WindowsMediaOutputFormat outputFormat;
             MediaItem mediaItem;
             MetadataCollection metadata;
-            Job job;
+            Microsoft.Expression.Encoder.Job job;
 
             #region Audio Profile
 
@@ -82,7 +82,7 @@ namespace SermonsOnTheWeb.Publisher {
 
             #region Encoding Job
 
-            job = new Job();
+            job = new Microsoft.Expression.Encoder.Job();
             job.MediaItems.Add( mediaItem );
             job.CreateSubfolder = false;
             job.OutputDirectory = Path.GetDirectoryName( TargetFileName );

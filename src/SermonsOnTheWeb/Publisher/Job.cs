@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Org.Mentalis.Utilities;
 
-namespace SermonsOnTheWebPublisher
+namespace SermonsOnTheWeb.Publisher
 {
 	/// <summary>A grouping of tasks.</summary>
 	public class Job : Form
@@ -46,7 +46,6 @@ namespace SermonsOnTheWebPublisher
 			this.components = new System.ComponentModel.Container();
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(Job));
 			this.closeButton = new System.Windows.Forms.Button();
-			this.timer = new System.Windows.Forms.Timer(this.components);
 			this.shutdownCheckBox = new System.Windows.Forms.CheckBox();
 			this.tasksListView = new System.Windows.Forms.ListView();
 			this.taskColumnHeader = new System.Windows.Forms.ColumnHeader();
@@ -63,10 +62,6 @@ namespace SermonsOnTheWebPublisher
 			this.closeButton.Name = "closeButton";
 			this.closeButton.TabIndex = 2;
 			this.closeButton.Text = "&Close";
-			//
-			// timer
-			//
-			this.timer.Tick += new System.EventHandler(this.timer_Tick);
 			//
 			// shutdownCheckBox
 			//
@@ -157,9 +152,10 @@ namespace SermonsOnTheWebPublisher
 							task.runState = RunState.Running;
 							tasksListView.Items[i].SubItems[StatusSubItemIndex].Text = "Running";
 							++runningTaskCount;
-							// Asynchronous tasks get no callback and must call Task.OnComplete
-							// themselves; synchronous ones finish when the delegate returns.
-							task.TaskHandler.BeginInvoke(task, (task.Flags & TaskFlags.Asynchronous) != 0 ? null : new AsyncCallback(OnSynchronousTaskComplete), i);
+							// Asynchronous tasks must call Task.OnComplete themselves; synchronous ones
+							// finish when the delegate returns. Both get the callback, so a handler
+							// that throws ends its task in error.
+							task.TaskHandler.BeginInvoke(task, new AsyncCallback(OnTaskHandlerReturned), i);
 							if((task.Flags & TaskFlags.NoWait) == 0)
 								return; // don't try to start another if it's got to complete first
 							break; // it's NoWait, so we can continue on to run a new task
@@ -187,35 +183,35 @@ namespace SermonsOnTheWebPublisher
 			}
 		}
 		
-		private void OnSynchronousTaskComplete(IAsyncResult result) { OnTaskComplete(result, (int)result.AsyncState, null); }
+		private void OnTaskHandlerReturned(IAsyncResult result) { OnTaskPhaseComplete(result, (int)result.AsyncState, null); }
 		
 		private delegate void TaskCompleteHandler(IAsyncResult result, int taskIndex, Exception taskException);
 
-		internal void OnTaskComplete(IAsyncResult result, int taskIndex, Exception taskException)
+		internal void OnTaskPhaseComplete(IAsyncResult result, int taskIndex, Exception taskException)
 		{
 			if(InvokeRequired)
 			{
-				BeginInvoke(new TaskCompleteHandler(OnTaskComplete), result, taskIndex, taskException);
+				BeginInvoke(new TaskCompleteHandler(OnTaskPhaseComplete), result, taskIndex, taskException);
 				return;
 			}
 			Task task = tasks[taskIndex];
-			// Set first so a synchronous failure is recorded as complete.
-			task.runState = RunState.Complete;
 			if(result != null)
 				try
 				{
 					task.TaskHandler.EndInvoke(result);
 					if((task.Flags & TaskFlags.Asynchronous) != 0)
-					{
-						// For asynchronous tasks, the return of the delegate is not the end of the
-						// work, so the state goes back to Running.
-						task.runState = RunState.Running; // run state was set to Complete above
 						return; // asynchronous tasks are responsible for informing us via OnComplete(), we just needed to free resources for EndInvoke()
-					}
 				}
 				catch(Exception ex) { taskException = ex; }
+			// A task ends once; a later report, such as from a handler that throws after calling
+			// OnComplete, is ignored.
+			if(task.runState != RunState.Running)
+				return;
+			task.runState = taskException == Task.Skipped ? RunState.Skipped : RunState.Complete;
 			ListViewItem.ListViewSubItem statusSubItem = tasksListView.Items[taskIndex].SubItems[StatusSubItemIndex];
-			if(taskException != null)
+			if(taskException == Task.Skipped)
+				statusSubItem.Text = "Skipped";
+			else if(taskException != null)
 			{
 				errorText += String.Format("{0}:\n\n{1}\n\n\n", task.Name, taskException);
 				statusSubItem.Text = "Error";
@@ -229,24 +225,43 @@ namespace SermonsOnTheWebPublisher
 			PerformReadyTasks();
 		}
 		
-		private void timer_Tick(Object sender, EventArgs e)
+		private delegate void TaskProgressHandler(Task task, double fractionComplete);
+
+		/// <summary>Shows the progress that a running task reports, from any thread.</summary>
+		internal void UpdateTaskProgress(Task task, double percentage)
 		{
-			foreach(Task task in tasks)
-				if(task.RunState == RunState.Running && task.ProgressHandler != null)
-				{
-					double percentage = task.ProgressHandler(task);
-					// Zero and NaN leave the status text unchanged; a value of 0.456 shows as
-					// "Running (45% complete)".
-					if(percentage > 0)
-					{
-						String progress = String.Format("Running ({0}% complete)", (int)(percentage * 100));
-						ListViewItem.ListViewSubItem subItem = tasksListView.Items[task.indexWithinJob].SubItems[StatusSubItemIndex];
-						// The text is only assigned when it changes, to avoid repainting the list
-						// on every tick.
-						if(subItem.Text != progress)
-							subItem.Text = progress;
-					}
-				}
+			if(InvokeRequired)
+			{
+				BeginInvoke(new TaskProgressHandler(UpdateTaskProgress), task, percentage);
+				return;
+			}
+			// Zero and NaN leave the status text unchanged; a value of 0.456 shows as
+			// "Running (45% complete)".
+			if(task.RunState == RunState.Running && percentage > 0)
+			{
+				String progress = String.Format("Running ({0}% complete)", (int)(percentage * 100));
+				ListViewItem.ListViewSubItem subItem = tasksListView.Items[task.indexWithinJob].SubItems[StatusSubItemIndex];
+				// The text is only assigned when it changes, to avoid repainting the list
+				// on every report.
+				if(subItem.Text != progress)
+					subItem.Text = progress;
+			}
+		}
+
+		/// <summary>Gets whether any task ended in error.</summary>
+		public bool HasError
+		{
+			get { return errorText.Length > 0; }
+		}
+
+		/// <summary>Widens the task column and the dialog to fit the longest task name.</summary>
+		public void Widen()
+		{
+			int growth = 0;
+			foreach(ListViewItem item in tasksListView.Items)
+				growth = Math.Max(growth, TextRenderer.MeasureText(item.Text, tasksListView.Font).Width + 12 - taskColumnHeader.Width);
+			taskColumnHeader.Width += growth;
+			Width += growth;
 		}
 
 		/// <summary>Handles the form <see cref="Form.Activated">activated</see> event.</summary>
@@ -257,7 +272,6 @@ namespace SermonsOnTheWebPublisher
 			if(tasks[0].RunState == RunState.NotStarted)
 			{
 				PerformReadyTasks();
-				timer.Start();
 			}
 		}
 
@@ -267,7 +281,6 @@ namespace SermonsOnTheWebPublisher
 				errorViewer.ShowDialog();
 		}
 
-		private System.Windows.Forms.Timer timer;
 		private System.Windows.Forms.Button closeButton;
 		private System.Windows.Forms.CheckBox shutdownCheckBox;
 		private System.Windows.Forms.ColumnHeader taskColumnHeader;

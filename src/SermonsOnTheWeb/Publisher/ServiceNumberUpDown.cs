@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace SermonsOnTheWebPublisher
+namespace SermonsOnTheWeb.Publisher
 {
 	/// <summary>Specialized numeric up/down control for changing the service.</summary>
 	public class ServiceNumberUpDown : NumericUpDown
