@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using NUnit.Framework;
@@ -28,13 +29,13 @@ namespace SermonsOnTheWeb.Publisher.Tests
 		public void UnreachableSiteShowsTheErrorAndEditOptionsReadsAgain()
 		{
 			TestSupport.UseSettings(s => s.SermonsAddress = "http://127.0.0.1:" + TestSupport.FreePort() + "/Sermons/");
-			readForm = new ReadSermonEnumsForm();
+			readForm = ReadSermonEnumsForm.Instance;
 			TestSupport.PumpUntil(() => ShowErrorsButton.Visible);
 			StringAssert.StartsWith("Error accessing the sermon database.", Status);
 			Assert.That(TestSupport.Get<Button>(readForm, "buttonCancel").Text, Is.EqualTo("E&xit"));
 
 			string errors = null;
-			TestSupport.WhenShown("ErrorViewer", viewer => { errors = viewer.Controls.OfType<TextBox>().Single().Text; viewer.Close(); });
+			TestSupport.WhenShown("ErrorViewer", viewer => { errors = viewer.Controls.OfType<TextBox>().Single().Text; viewer.DialogResult = DialogResult.Cancel; });
 			ShowErrorsButton.PerformClick();
 			StringAssert.Contains("Error getting field value lists from '" + AppSettings.Instance.AdminUri + "SermonEnums.php'", errors);
 			StringAssert.Contains("System.Net.WebException", errors);
@@ -55,8 +56,8 @@ namespace SermonsOnTheWeb.Publisher.Tests
 		{
 			using (SiteStandIn site = new SiteStandIn())
 			{
-				TestSupport.UseSettings(s => { s.SermonsAddress = site.SermonsAddress; s.AdminUserName = SiteStandIn.UserName; s.AdminPassword = SiteStandIn.Password; });
-				readForm = new ReadSermonEnumsForm();
+				site.UseSettings();
+				readForm = ReadSermonEnumsForm.Instance;
 				TestSupport.PumpUntil(() => TestSupport.OpenForm("MainForm") != null);
 				Form mainForm = TestSupport.OpenForm("MainForm");
 				Assert.That(readForm.Visible, Is.False);
@@ -76,10 +77,27 @@ namespace SermonsOnTheWeb.Publisher.Tests
 		{
 			using (SiteStandIn site = new SiteStandIn())
 			{
-				TestSupport.UseSettings(s => { s.SermonsAddress = site.SermonsAddress; s.AdminUserName = SiteStandIn.UserName; s.AdminPassword = "wrong"; });
-				readForm = new ReadSermonEnumsForm();
+				site.UseSettings(s => s.AdminPassword = "wrong");
+				readForm = ReadSermonEnumsForm.Instance;
 				TestSupport.PumpUntil(() => ShowErrorsButton.Visible);
 				StringAssert.Contains("(401) Unauthorized", TestSupport.Get<Exception>(readForm, "error").ToString());
+			}
+		}
+
+		[Test]
+		public void RefreshReadsASpeakerAddedToTheSite()
+		{
+			using (SiteStandIn site = new SiteStandIn())
+			{
+				site.UseSettings();
+				readForm = ReadSermonEnumsForm.Instance;
+				TestSupport.PumpUntil(() => TestSupport.OpenForm("MainForm") != null);
+				Form mainForm = TestSupport.OpenForm("MainForm");
+				File.WriteAllText(site.DataFile, site.EnumsXml.Replace("</SermonEnums>",
+					"<Speakers><Id>5</Id><FirstName>Zoe</FirstName><LastName>Young</LastName><Description>Guest</Description></Speakers></SermonEnums>"));
+				TestSupport.Get<MenuItem>(mainForm, "refreshEnumsMenuItem").PerformClick();
+				ComboBox speakers = TestSupport.Get<ComboBox>(mainForm, "speakerComboBox");
+				TestSupport.PumpUntil(() => speakers.Items.Cast<object>().Select(speakers.GetItemText).Contains("Young, Zoe"));
 			}
 		}
 	}

@@ -28,6 +28,12 @@ namespace SermonsOnTheWeb.Publisher.Tests
 			}
 		}
 
+		/// <summary>The field value lists that the site stand-in ships with.</summary>
+		public static string ShippedEnumsXml
+		{
+			get { return File.ReadAllText(Path.Combine(RepoRoot, "stubs", "site", "SermonEnums.xml")); }
+		}
+
 		public static T Get<T>(object target, string name)
 		{
 			Type type = target as Type ?? target.GetType();
@@ -68,9 +74,9 @@ namespace SermonsOnTheWeb.Publisher.Tests
 		/// Runs the action, from inside any modal loop, on the first form of that type to show once
 		/// the condition on it holds.
 		/// </summary>
-		public static void WhenShown(string typeName, Action<Form> action, Func<Form, bool> condition = null)
+		public static IDisposable WhenShown(string typeName, Action<Form> action, Func<Form, bool> condition = null)
 		{
-			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 10 };
 			timer.Tick += (sender, e) =>
 			{
 				Form form = OpenForm(typeName);
@@ -81,6 +87,7 @@ namespace SermonsOnTheWeb.Publisher.Tests
 				}
 			};
 			timer.Start();
+			return timer;
 		}
 
 		/// <summary>Answers the next message box and returns its text, once it has been answered.</summary>
@@ -178,6 +185,19 @@ namespace SermonsOnTheWeb.Publisher.Tests
 		public string Folder { get; private set; }
 		public int Port { get; private set; }
 		public string SermonsAddress { get { return "http://127.0.0.1:" + Port + "/Sermons/"; } }
+		/// <summary>Makes fresh settings that point at this site, changed as given, the program's settings.</summary>
+		public AppSettings UseSettings(Action<AppSettings> configure = null)
+		{
+			return TestSupport.UseSettings(s =>
+			{
+				s.SermonsAddress = SermonsAddress;
+				s.AdminUserName = UserName;
+				s.AdminPassword = Password;
+				if (configure != null)
+					configure(s);
+			});
+		}
+
 		public string DataFile { get { return Path.Combine(Folder, "SermonEnums.xml"); } }
 		public string EnumsXml { get { return File.ReadAllText(DataFile); } }
 

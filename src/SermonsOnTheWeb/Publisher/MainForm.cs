@@ -563,8 +563,9 @@ namespace SermonsOnTheWeb.Publisher
             {
                 int columnCount = sermonsDataGridView.ColumnCount;
                 string clipboardText = Clipboard.GetText();
-                // Empty lines, such as a trailing line break, are dropped.
-                string[] rowSplit = clipboardText.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+                // Empty lines, such as a trailing line break, are dropped. Rows end in "\r\n", or in
+                // "\n" as Mono copies them.
+                string[] rowSplit = clipboardText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
                 if (rowSplit.Length == 0)
                     return null;
                 string[][] cells = new string[rowSplit.Length][];

@@ -14,12 +14,22 @@ namespace SermonsOnTheWeb.Publisher
 		/// </summary>
 		public static readonly PublisherWebClient Http = new PublisherWebClient();
 
+		private bool ftpOverSsl;
+
+		/// <summary>
+		/// Gives the address to send to: an ftps address becomes the ftp one, sent with SSL on.
+		/// </summary>
+		public Uri GetRequestAddress(Uri address)
+		{
+			ftpOverSsl = address.Scheme == "ftps";
+			return ftpOverSsl ? new UriBuilder(address) { Scheme = Uri.UriSchemeFtp }.Uri : address;
+		}
+
 		protected override WebRequest GetWebRequest(Uri address)
 		{
-			if (address.Scheme != "ftps")
-				return base.GetWebRequest(address);
-			WebRequest request = base.GetWebRequest(new UriBuilder(address) { Scheme = Uri.UriSchemeFtp }.Uri);
-			((FtpWebRequest)request).EnableSsl = true;
+			WebRequest request = base.GetWebRequest(address);
+			if (ftpOverSsl)
+				((FtpWebRequest)request).EnableSsl = true;
 			return request;
 		}
 	}

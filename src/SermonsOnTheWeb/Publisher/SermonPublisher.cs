@@ -71,7 +71,7 @@ namespace SermonsOnTheWeb.Publisher
 				client.Dispose();
 				task.OnComplete(e.Error);
 			};
-			client.UploadFileAsync(new Uri(new Uri(AppSettings.ConvertUriFileNameToFolder(AppSettings.Instance.UploadAddress)), fileName), null,
+			client.UploadFileAsync(client.GetRequestAddress(new Uri(new Uri(AppSettings.ConvertUriFileNameToFolder(AppSettings.Instance.UploadAddress)), fileName)), null,
 				Path.Combine(AppSettings.Instance.LocalWebContentFolder, fileName), task);
 		}
 
