@@ -172,6 +172,13 @@ namespace SermonsOnTheWeb.Publisher.Tests
 					Assert.That(window.Get<ComboBox>("speakerComboBox").Text, Is.EqualTo("Brown, Peter"));
 					Assert.That(window.Get<ComboBox>("seriesComboBox").Text, Is.EqualTo("Psalms"));
 					Assert.That(window.Get<ComboBox>("serviceTypeComboBox").Text, Is.EqualTo("Sunday Evening"));
+
+					// A refresh, as a read of the lists does, with nothing chosen selects them again.
+					foreach (string name in new[] { "speakerComboBox", "seriesComboBox", "serviceTypeComboBox" })
+						window.Get<ComboBox>(name).SelectedIndex = 0;
+					window.Form.UpdateSermonEnums(TestSupport.ShippedEnumsXml);
+					Assert.That(window.Get<ComboBox>("seriesComboBox").Text, Is.EqualTo("Psalms"));
+					Assert.That(window.Get<ComboBox>("serviceTypeComboBox").Text, Is.EqualTo("Sunday Evening"));
 				}
 			}
 			finally

@@ -82,6 +82,29 @@ namespace SermonsOnTheWeb.Publisher.Tests
 		}
 
 		[Test]
+		public void TurningOffAfterTheJobExitsWithoutAskingAndRequestsThePowerOff()
+		{
+			MakeSermonFile();
+			string question = null;
+			TextWriter console = Console.Out;
+			StringWriter output = new StringWriter();
+			Console.SetOut(output);
+			try
+			{
+				using (TestSupport.WhenShown("MessageBoxForm", box => { question = TestSupport.Get<string>(box, "msgbox_text"); box.DialogResult = DialogResult.OK; }))
+				using (TestSupport.WhenShown("Job", job => TestSupport.Get<CheckBox>(job, "shutdownCheckBox").Checked = true))
+					window.Get<Button>("publishButton").PerformClick();
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			Assert.That(question, Is.Null);
+			Assert.That(window.Form.IsDisposed, Is.True);
+			StringAssert.Contains("ExitWindows requested: PowerOff, force False", output.ToString());
+		}
+
+		[Test]
 		public void WmaArchiveRunAloneHasTheMetadata()
 		{
 			AppSettings.Instance.ArchiveAudioFormat = AudioFormat.WMA;

@@ -85,8 +85,9 @@ namespace SermonsOnTheWeb.Publisher
         protected override void OnClosing(CancelEventArgs e)
         {
             base.OnClosing(e);
-            // "|=" keeps a cancel set by another handler.
-            if (GetIsDirty())
+            // "|=" keeps a cancel set by another handler. A running job closes the program only
+            // to turn off the computer, which no answer here would stop, so it is not asked.
+            if (job == null && GetIsDirty())
                 e.Cancel |= MessageBox.Show("This will exit Sermons on the Web. Unpublished sermon information will not be saved.", Text, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.Cancel;
         }
 
@@ -142,8 +143,8 @@ namespace SermonsOnTheWeb.Publisher
                 throw new Exception("The following text was obtained from the server and could not be interpreted:\n\n" + enumsXml + "\n\n", exc);
             }
             // Index 0 is the blank id-0 entry in each list, so saved defaults are applied only
-            // when nothing has been chosen yet.
-            if(new[] { speakerComboBox, seriesComboBox, serviceTypeComboBox }.All(cb => cb.SelectedIndex == 0))
+            // when nothing has been chosen yet. Mono leaves a refilled list at -1, also nothing.
+            if(new[] { speakerComboBox, seriesComboBox, serviceTypeComboBox }.All(cb => cb.SelectedIndex <= 0))
             {
                 speakerComboBox.Text = Settings.Default.DefaultSpeaker;
                 seriesComboBox.Text = Settings.Default.DefaultSeries;
