@@ -34,9 +34,10 @@ namespace SermonsOnTheWeb.Publisher.Tests
 			site.Dispose();
 		}
 
-		private string MakeSermonFile(string extension = ".wav")
+		/// <summary>Makes and chooses the sermon file; a longer one keeps the job running long after its dialog is first seen.</summary>
+		private string MakeSermonFile(string extension = ".wav", int seconds = 3)
 		{
-			string path = Audio.Make(folder, "2010-03-07 AM2 Smith - Grace Abounds" + extension);
+			string path = Audio.Make(folder, "2010-03-07 AM2 Smith - Grace Abounds" + extension, seconds);
 			window.AddSourceFiles(path);
 			window.Get<TextBox>("scriptureReferenceTextBox").Text = "John 3:16";
 			window.Get<ComboBox>("seriesComboBox").Text = "Romans";
@@ -46,13 +47,14 @@ namespace SermonsOnTheWeb.Publisher.Tests
 		[Test]
 		public void PublishingOneWavMakesTaggedWebMp3UploadsItAndAddsTheSermon()
 		{
-			MakeSermonFile();
+			MakeSermonFile(seconds: 30);
 			JobResult job = window.Publish();
 
 			Assert.That(job.Names, Is.EqualTo(new[] { "Encode web site file", "Encode archive file", "Upload web site file", "Add sermon info to database" }));
 			Assert.That(job.Final, Is.EqualTo(new[] { "Complete", "Skipped", "Complete", "Complete" }), job.Errors);
 			Assert.That(job.HasError, Is.False);
-			Assert.That(job.Statuses[0].First(), Is.EqualTo("Running"));
+			// Seen running before complete, whether the dialog was first seen before its tasks began or after.
+			Assert.That(job.Statuses[0].FindIndex(status => status.StartsWith("Running")), Is.InRange(0, job.Statuses[0].IndexOf("Complete") - 1));
 			string mp3 = Path.Combine(folder, "Web", "2010-03-07_AM2.mp3");
 			using (TagLib.File file = TagLib.File.Create(mp3))
 			{
@@ -84,7 +86,7 @@ namespace SermonsOnTheWeb.Publisher.Tests
 		[Test]
 		public void TurningOffAfterTheJobExitsWithoutAskingAndRequestsThePowerOff()
 		{
-			MakeSermonFile();
+			MakeSermonFile(seconds: 30);
 			string question = null;
 			TextWriter console = Console.Out;
 			StringWriter output = new StringWriter();
