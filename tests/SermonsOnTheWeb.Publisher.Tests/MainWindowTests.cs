@@ -70,6 +70,15 @@ namespace SermonsOnTheWeb.Publisher.Tests
 			Assert.That(Text("titleTextBox"), Is.EqualTo("Kept"));
 		}
 
+		/// <summary>Edits the cell as a user does and returns whether the grid took the edit.</summary>
+		private static bool Edit(DataGridViewCell cell, Action<Control> change)
+		{
+			cell.DataGridView.CurrentCell = cell;
+			Assert.That(cell.DataGridView.BeginEdit(true), Is.True);
+			change(cell.DataGridView.EditingControl);
+			return cell.DataGridView.EndEdit();
+		}
+
 		[Test]
 		public void SeveralFilesFillTheGridWhosePublishedValuesAreThoseShown()
 		{
@@ -80,8 +89,13 @@ namespace SermonsOnTheWeb.Publisher.Tests
 			Assert.That(Text("browseButton"), Is.EqualTo("&Add"));
 			window.AddSourceFiles(first);
 			Assert.That(grid.RowCount, Is.EqualTo(2));
-			Assert.That(grid.Columns["dateColumn"].CellTemplate.EditType, Is.EqualTo(typeof(CalendarEditingControl)));
-			grid.Rows[1].Cells["seriesColumn"].Value = "Psalms";
+			// Under Mono the Date cell edits in the grid's own text box, where the date is typed.
+			Assert.That(Edit(grid.Rows[1].Cells["dateColumn"], control => control.Text = "someday"), Is.False);
+			grid.CancelEdit();
+			Assert.That(grid.Rows[1].Cells["dateColumn"].Value, Is.EqualTo(new DateTime(2010, 3, 14)));
+			Assert.That(Edit(grid.Rows[1].Cells["dateColumn"], control => control.Text = "2010-03-21"), Is.True);
+			Assert.That(Edit(grid.Rows[0].Cells["serviceTypeColumn"], control => ((ComboBox)control).SelectedIndex = 3), Is.True);
+			Assert.That(Edit(grid.Rows[1].Cells["seriesColumn"], control => ((ComboBox)control).SelectedIndex = 2), Is.True);
 
 			Assert.That(grid.Rows[1].Cells["speakerColumn"].FormattedValue, Is.EqualTo("Adams, Mary"));
 			Assert.That(grid.Rows[1].Cells["serviceTypeColumn"].FormattedValue, Is.EqualTo("Sunday Evening"));
@@ -90,7 +104,8 @@ namespace SermonsOnTheWeb.Publisher.Tests
 			Assert.That(sermons[1].Speaker, Is.EqualTo("Adams, Mary"));
 			Assert.That(sermons[1].ServiceType, Is.EqualTo("Sunday Evening"));
 			Assert.That(sermons[1].Series, Is.EqualTo("Psalms"));
-			Assert.That(sermons[1].Date, Is.EqualTo(new DateTime(2010, 3, 14)));
+			Assert.That(sermons[1].Date, Is.EqualTo(new DateTime(2010, 3, 21)));
+			Assert.That(sermons[0].ServiceType, Is.EqualTo("Wednesday Bible Study"));
 			Assert.That(sermons[0].ServiceNumber, Is.EqualTo(2));
 
 			grid.Rows.Clear();

@@ -29,9 +29,12 @@ namespace SermonsOnTheWeb.Publisher
 		public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
 		{
 			base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
-			// An empty cell starts the picker at today.
+			// An empty cell starts the picker at today. Where the host installs its own text box
+			// instead (Mono), the date is typed there.
 			object value = GetValue(rowIndex);
-			((CalendarEditingControl)DataGridView.EditingControl).Value = value is DateTime ? (DateTime)value : DateTime.Today;
+			CalendarEditingControl picker = DataGridView.EditingControl as CalendarEditingControl;
+			if (picker != null)
+				picker.Value = value is DateTime ? (DateTime)value : DateTime.Today;
 		}
 	}
 

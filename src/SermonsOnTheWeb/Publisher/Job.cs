@@ -105,7 +105,7 @@ namespace SermonsOnTheWeb.Publisher
 			this.showErrorsButton.Enabled = false;
 			this.showErrorsButton.Location = new System.Drawing.Point(13, 141);
 			this.showErrorsButton.Name = "showErrorsButton";
-			this.showErrorsButton.Size = new System.Drawing.Size(94, 20);
+			this.showErrorsButton.Size = new System.Drawing.Size(94, 23);
 			this.showErrorsButton.TabIndex = 1;
 			this.showErrorsButton.Text = "Show &Errors";
 			this.showErrorsButton.Click += new System.EventHandler(this.buttonShowErrors_Click);

@@ -506,8 +506,8 @@ namespace SermonsOnTheWeb.Publisher {
             // 
             // serviceTypeColumn
             // 
-            this.serviceTypeColumn.DataSource = this.sermonEnums;
-            this.serviceTypeColumn.DisplayMember = "ServiceTypes.Name";
+            this.serviceTypeColumn.DataSource = this.sermonEnums.ServiceTypes;
+            this.serviceTypeColumn.DisplayMember = "Name";
             this.serviceTypeColumn.HeaderText = "Service Type";
             this.serviceTypeColumn.MaxDropDownItems = 20;
             this.serviceTypeColumn.Name = "serviceTypeColumn";
@@ -524,8 +524,8 @@ namespace SermonsOnTheWeb.Publisher {
             // 
             // seriesColumn
             // 
-            this.seriesColumn.DataSource = this.sermonEnums;
-            this.seriesColumn.DisplayMember = "Series.Title";
+            this.seriesColumn.DataSource = this.sermonEnums.Series;
+            this.seriesColumn.DisplayMember = "Title";
             this.seriesColumn.HeaderText = "Series";
             this.seriesColumn.MaxDropDownItems = 20;
             this.seriesColumn.Name = "seriesColumn";
