@@ -542,20 +542,20 @@ namespace SermonsOnTheWebPublisher
       if (!CheckRequiredFields())
         return;
 
-      // The base name comes only from date and service type abbreviation, for example
-      // "2010-05-02_AM". Two services of the same type on one day map to the same MP3 and WMA
-      // names, because the service number is not part of the name.
+      // The base name is the date and service type abbreviation, then the service number if it is
+      // above zero, for example "2010-05-02_AM" or "2010-05-02_AM2", so two services of the same
+      // type on one day get different MP3 and WMA names.
       encodedFileBaseName = date.Value.ToString("yyyy-MM-dd") + "_" + sermonEnums.ServiceTypes.FindByID((int)serviceTypeComboBox.SelectedValue).Abbreviation;
+      if (serviceNumberUpDown.Value > 0)
+        encodedFileBaseName += ((int)serviceNumberUpDown.Value).ToString();
 
       mp3FileName = encodedFileBaseName + ".mp3";
       mp3FilePath = Path.Combine(Settings.Default.WebSiteFileDirectoryName, mp3FileName);
 
       sermonInfo = new SermonInfo();
       sermonInfo.Title = titleTextBox.Text;
-      // This indexes the Speakers table by row position using the selected ID. That finds the
-      // right row only while each ID equals its position, which the placeholder row 0 followed by
-      // IDs in order would give.
-      SermonEnums.SpeakersRow speaker = sermonEnums.Speakers[(int)speakerComboBox.SelectedValue];
+      // The speaker row is found by the selected ID, whatever its position in the table.
+      SermonEnums.SpeakersRow speaker = sermonEnums.Speakers.FindByID((int)speakerComboBox.SelectedValue);
       sermonInfo.Speaker = speaker.FirstName + " " + speaker.LastName;
       sermonInfo.ScriptureReference = scriptureReferenceTextBox.Text;
       sermonInfo.Series = seriesComboBox.Text;
@@ -790,7 +790,8 @@ namespace SermonsOnTheWebPublisher
       }
     private void aboutMenuItem_Click(object sender, EventArgs e)
       {
-      new AboutBox().ShowDialog();
+      using (AboutBox aboutBox = new AboutBox())
+        aboutBox.ShowDialog();
       }
 
     #region Event Overrides
@@ -843,6 +844,8 @@ namespace SermonsOnTheWebPublisher
 
       e.Graphics.FillRectangle(brushBackground, rectangle);
       e.Graphics.FillPolygon(brushArrow, points);
+      brushBackground.Dispose();
+      brushArrow.Dispose();
       base.OnPaint(e);
       }
     #endregion

@@ -54,10 +54,10 @@ namespace SermonsOnTheWebPublisher
 		{
 			get
 			{
-				// Returns 0 rather than NaN when not running, so the Job timer leaves the status
+				// NaN when not running, as no value is available; the Job timer leaves the status
 				// text unchanged.
 				if(_wmEncoder == null || _wmEncoder.RunState != WMENC_ENCODER_STATE.WMENC_ENCODER_RUNNING)
-					return 0;
+					return Double.NaN;
 				return (Double)_wmEncoder.Statistics.EncodingTime * 10 / (_wmAudioSource.Duration / 1000d);
 			}
 		}

@@ -128,6 +128,7 @@ namespace SermonsOnTheWeb.Publisher.Tests
 			string[][] rows = copied.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries).Select(row => row.Split('\t')).ToArray();
 			rows[0][2] = "Grace Again";
 			rows[1][1] = "someday";
+			rows[1][6] = "";
 			Clipboard.SetText(string.Join("\r\n", rows.Select(row => string.Join("\t", row))));
 			TestSupport.Call(window.Form, "toolsMenuItem_Popup", null, EventArgs.Empty);
 			Assert.That(window.Get<MenuItem>("pasteSermonTableMenuItem").Enabled, Is.True);
@@ -137,6 +138,8 @@ namespace SermonsOnTheWeb.Publisher.Tests
 			Assert.That(window.Grid.Rows[0].Cells["titleColumn"].Value, Is.EqualTo("Grace Again"));
 			Assert.That(window.Grid.Rows[0].Cells["dateColumn"].Value, Is.EqualTo(new DateTime(2010, 3, 7)));
 			Assert.That(window.Grid.Rows[1].Cells["dateColumn"].Value, Is.Null);
+			// An empty service number cell reads as no number.
+			Assert.That(((SermonInfo[])TestSupport.Call(window.Form, "GetSermonsFromForm"))[1].ServiceNumber, Is.EqualTo(0));
 		}
 
 		[Test]

@@ -280,7 +280,8 @@ namespace SermonsOnTheWeb.Publisher
         {
             SermonInfo[] sermons;
             // Combo columns give their display text through FormattedValue, so Speaker arrives as
-            // "Last, First". An empty service number cell converts to 0.
+            // "Last, First". An empty service number cell, or one whose text is not a number,
+            // converts to 0.
             if (sermonsDataGridView.Visible)
                 sermons = sermonsDataGridView.Rows.Cast<DataGridViewRow>().Select(row => new SermonInfo
                     {
@@ -292,7 +293,7 @@ namespace SermonsOnTheWeb.Publisher
                         Description = (string)row.Cells[descriptionColumn.Index].FormattedValue,
                         Date = (DateTime)(row.Cells[dateColumn.Index].Value ?? DateTime.MinValue),
                         ServiceType = (string)row.Cells[serviceTypeColumn.Index].FormattedValue,
-                        ServiceNumber = Convert.ToInt32(row.Cells[serviceNumberColumn.Index].Value)
+                        ServiceNumber = int.TryParse(Convert.ToString(row.Cells[serviceNumberColumn.Index].Value), out int serviceNumber) ? serviceNumber : 0
                     }).ToArray();
             else
                 sermons = new[] { new SermonInfo
@@ -448,7 +449,8 @@ namespace SermonsOnTheWeb.Publisher
 
         private void aboutMenuItem_Click(object sender, EventArgs e)
         {
-            new AboutBox().ShowDialog();
+            using (AboutBox aboutBox = new AboutBox())
+                aboutBox.ShowDialog();
         }
 
         private void instructionsMenuItem_Click(object sender, EventArgs e)
@@ -501,6 +503,8 @@ namespace SermonsOnTheWeb.Publisher
             // backgrounds show it.
             e.Graphics.FillRectangle(lgbTop, rect2);
             e.Graphics.FillPolygon(lgb, points);
+            lgbTop.Dispose();
+            lgb.Dispose();
             base.OnPaint(e);
         }
 
@@ -517,7 +521,8 @@ namespace SermonsOnTheWeb.Publisher
         private void optionsMenuItem_Click(object sender, EventArgs e)
         {
             Uri adminUri = AppSettings.Instance.AdminUri;
-            new OptionsDialog().ShowDialog();
+            using (OptionsDialog optionsDialog = new OptionsDialog())
+                optionsDialog.ShowDialog();
             // Uri's inequality operator compares values, so a refresh happens only when the
             // address changed or was unset.
             if (AppSettings.Instance.AdminUri != adminUri || adminUri == null)
@@ -547,6 +552,8 @@ namespace SermonsOnTheWeb.Publisher
                 return;
             clearingTemporarily = true; // avoids RowsRemoved event from changing controls to be asserted later
             sermonsDataGridView.Rows.Clear();
+            // Clearing an empty grid raises no RowsRemoved event, which would leave the flag set.
+            clearingTemporarily = false;
             foreach (string[] cells in rows)
             {
                 var row = sermonsDataGridView.Rows[sermonsDataGridView.Rows.Add(cells)];

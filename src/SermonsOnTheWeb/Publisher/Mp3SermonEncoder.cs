@@ -44,7 +44,7 @@ namespace SermonsOnTheWeb.Publisher {
                 description = GetAugmentedDescription();
 
                 if ( description.Length > 0 )
-                    arguments.AppendFormat( "--tc \"{0}\" ", description.Replace( "\"", "\\\"" ) );
+                    arguments.AppendFormat( "--tc \"{0}\" ", EscapeArgument( description ) );
 
                 arguments.AppendFormat( "\"{0}\" \"{1}\"", SourceFileName, TargetFileName );
 

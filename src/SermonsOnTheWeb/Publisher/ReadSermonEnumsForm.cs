@@ -221,7 +221,10 @@ namespace SermonsOnTheWeb.Publisher
 			this.activeHandler = null;
 			AppSettings.Instance.Clone();
 
-			new OptionsDialog().ShowDialog();
+			using (OptionsDialog optionsDialog = new OptionsDialog())
+			{
+				optionsDialog.ShowDialog();
+			}
 
 			// Starts a new read using whatever settings the dialog left.
 			this.RefreshEnums();

@@ -59,8 +59,8 @@ namespace SermonsOnTheWeb.Publisher {
             metadata[MetadataNames.Provider] = AppSettings.Instance.ChurchName;
 
             metadata[MetadataNames.Language] = "en-us";
-            // new Guid() is all zeros, so every file gets the same ContentId.
-            metadata[MetadataNames.ContentId] = new Guid().ToString();
+            // A new Guid for each file, so the ContentId tells the files apart.
+            metadata[MetadataNames.ContentId] = Guid.NewGuid().ToString();
 
             // Series must not be null; Length is read directly.
             if ( SermonInfo.Series.Length > 0 )
@@ -87,9 +87,9 @@ namespace SermonsOnTheWeb.Publisher {
             job.CreateSubfolder = false;
             job.OutputDirectory = Path.GetDirectoryName( TargetFileName );
             job.DefaultMediaOutputFileName = Path.GetFileName( TargetFileName );
-            // Progress is scaled by pass: on pass 1 of 2 at 50 percent this reports 0.25, so the
-            // value ranges 0 to 1 rather than 0 to 100.
-            job.EncodeProgress += ( sender, e ) => OnProgressChanged( e.Progress / 100.0D * ( (double)e.CurrentPass / (double)e.TotalPasses ) );
+            // Progress is scaled by pass: on pass 1 of 2 at 50 percent this reports 0.25, and on
+            // pass 2 of 2 at 50 percent 0.75, so the value ranges 0 to 1 rather than 0 to 100.
+            job.EncodeProgress += ( sender, e ) => OnProgressChanged( ( e.CurrentPass - 1 + e.Progress / 100.0D ) / (double)e.TotalPasses );
 
             // Encode blocks until done, so completion is signalled synchronously on the calling
             // thread.
