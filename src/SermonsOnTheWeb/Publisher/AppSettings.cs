@@ -378,12 +378,12 @@ namespace SermonsOnTheWeb.Publisher
 		{
 			get
 			{
-				Uri fileName;
+				Uri adminUri;
 				if (!Uri.TryCreate(AdminAddress.Length == 0 ?
 					ConvertUriFileNameToFolder(SermonsAddress) + "Admin/" : ConvertUriFileNameToFolder(AdminAddress)
-						, UriKind.Absolute, out fileName))
+						, UriKind.Absolute, out adminUri))
 					return null;
-				return fileName;
+				return adminUri;
 			}
 		}
 		#endregion

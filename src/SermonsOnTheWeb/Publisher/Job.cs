@@ -228,18 +228,18 @@ namespace SermonsOnTheWeb.Publisher
 		private delegate void TaskProgressHandler(Task task, double fractionComplete);
 
 		/// <summary>Shows the progress that a running task reports, from any thread.</summary>
-		internal void UpdateTaskProgress(Task task, double percentage)
+		internal void UpdateTaskProgress(Task task, double fractionComplete)
 		{
 			if(InvokeRequired)
 			{
-				BeginInvoke(new TaskProgressHandler(UpdateTaskProgress), task, percentage);
+				BeginInvoke(new TaskProgressHandler(UpdateTaskProgress), task, fractionComplete);
 				return;
 			}
 			// Zero and NaN leave the status text unchanged; a value of 0.456 shows as
 			// "Running (45% complete)".
-			if(task.RunState == RunState.Running && percentage > 0)
+			if(task.RunState == RunState.Running && fractionComplete > 0)
 			{
-				String progress = String.Format("Running ({0}% complete)", (int)(percentage * 100));
+				String progress = String.Format("Running ({0}% complete)", (int)(fractionComplete * 100));
 				ListViewItem.ListViewSubItem subItem = tasksListView.Items[task.indexWithinJob].SubItems[StatusSubItemIndex];
 				// The text is only assigned when it changes, to avoid repainting the list
 				// on every report.

@@ -47,7 +47,7 @@ namespace SermonsOnTheWeb.Publisher {
             this.toolsMenuItem = new System.Windows.Forms.MenuItem();
             this.saveFieldValuesAsDefaultsMenuItem = new System.Windows.Forms.MenuItem();
             this.refreshEnumsMenuItem = new System.Windows.Forms.MenuItem();
-            this.menuItem2 = new System.Windows.Forms.MenuItem();
+            this.menuItemSermonTableSeparator = new System.Windows.Forms.MenuItem();
             this.copySermonTableMenuItem = new System.Windows.Forms.MenuItem();
             this.pasteSermonTableMenuItem = new System.Windows.Forms.MenuItem();
             this.menuItemToolsSeparator = new System.Windows.Forms.MenuItem();
@@ -259,7 +259,7 @@ namespace SermonsOnTheWeb.Publisher {
             this.toolsMenuItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
             this.saveFieldValuesAsDefaultsMenuItem,
             this.refreshEnumsMenuItem,
-            this.menuItem2,
+            this.menuItemSermonTableSeparator,
             this.copySermonTableMenuItem,
             this.pasteSermonTableMenuItem,
             this.menuItemToolsSeparator,
@@ -279,10 +279,10 @@ namespace SermonsOnTheWeb.Publisher {
             this.refreshEnumsMenuItem.Text = "&Refresh field value lists";
             this.refreshEnumsMenuItem.Click += new System.EventHandler(this.RefreshEnums);
             // 
-            // menuItem2
+            // menuItemSermonTableSeparator
             // 
-            this.menuItem2.Index = 2;
-            this.menuItem2.Text = "-";
+            this.menuItemSermonTableSeparator.Index = 2;
+            this.menuItemSermonTableSeparator.Text = "-";
             // 
             // copySermonTableMenuItem
             // 
@@ -629,7 +629,7 @@ namespace SermonsOnTheWeb.Publisher {
         private System.Windows.Forms.DataGridViewTextBoxColumn serviceNumberColumn;
         private System.Windows.Forms.DataGridViewComboBoxColumn seriesColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn descriptionColumn;
-        private System.Windows.Forms.MenuItem menuItem2;
+        private System.Windows.Forms.MenuItem menuItemSermonTableSeparator;
         private System.Windows.Forms.MenuItem copySermonTableMenuItem;
         private System.Windows.Forms.MenuItem saveFieldValuesAsDefaultsMenuItem;
     }

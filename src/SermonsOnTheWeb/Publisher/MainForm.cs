@@ -156,12 +156,12 @@ namespace SermonsOnTheWeb.Publisher
         {
             foreach (Control c in container.Controls)
             {
-                string toolTip = helpProvider.GetHelpString(c);
-                if (toolTip != null)
+                string helpString = helpProvider.GetHelpString(c);
+                if (helpString != null)
                 {
-                    this.toolTip.SetToolTip(c, toolTip);
+                    toolTip.SetToolTip(c, helpString);
                     // The tooltip also goes on the previous control in tab order.
-                    this.toolTip.SetToolTip(GetNextControl(c, false), toolTip);
+                    toolTip.SetToolTip(GetNextControl(c, false), helpString);
                 }
                 // Transparent so the painted gradient shows behind labels and group boxes.
                 if (c is Label || c is GroupBox)
@@ -492,19 +492,19 @@ namespace SermonsOnTheWeb.Publisher
                 points[i].X += offsetX - 12;
                 points[i].Y += offsetY - 15;
             }
-            Rectangle rect2 = new Rectangle(0, 0, Width, Height);
-            Rectangle rect = new Rectangle(offsetX, offsetY, 60, 110);
+            Rectangle windowRect = new Rectangle(0, 0, Width, Height);
+            Rectangle arrowRect = new Rectangle(offsetX, offsetY, 60, 110);
             Color c1 = Color.LightYellow;
             Color c2 = Color.LightBlue;
             Color c3 = Color.WhiteSmoke;
-            System.Drawing.Drawing2D.LinearGradientBrush lgbTop = new System.Drawing.Drawing2D.LinearGradientBrush(rect2, c1, c2, System.Drawing.Drawing2D.LinearGradientMode.ForwardDiagonal);
-            System.Drawing.Drawing2D.LinearGradientBrush lgb = new System.Drawing.Drawing2D.LinearGradientBrush(rect, c2, c3, System.Drawing.Drawing2D.LinearGradientMode.ForwardDiagonal);
+            System.Drawing.Drawing2D.LinearGradientBrush backgroundBrush = new System.Drawing.Drawing2D.LinearGradientBrush(windowRect, c1, c2, System.Drawing.Drawing2D.LinearGradientMode.ForwardDiagonal);
+            System.Drawing.Drawing2D.LinearGradientBrush arrowBrush = new System.Drawing.Drawing2D.LinearGradientBrush(arrowRect, c2, c3, System.Drawing.Drawing2D.LinearGradientMode.ForwardDiagonal);
             // The whole window is filled before the child controls paint, and their transparent
             // backgrounds show it.
-            e.Graphics.FillRectangle(lgbTop, rect2);
-            e.Graphics.FillPolygon(lgb, points);
-            lgbTop.Dispose();
-            lgb.Dispose();
+            e.Graphics.FillRectangle(backgroundBrush, windowRect);
+            e.Graphics.FillPolygon(arrowBrush, points);
+            backgroundBrush.Dispose();
+            arrowBrush.Dispose();
             base.OnPaint(e);
         }
 
