@@ -219,8 +219,6 @@ namespace SermonsOnTheWeb.Publisher
 		private void buttonEditOptions_Click(object sender, EventArgs e)
 		{
 			this.activeHandler = null;
-			AppSettings.Instance.Clone();
-
 			using (OptionsDialog optionsDialog = new OptionsDialog())
 			{
 				optionsDialog.ShowDialog();

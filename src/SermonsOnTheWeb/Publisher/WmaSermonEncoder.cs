@@ -89,7 +89,7 @@ namespace SermonsOnTheWeb.Publisher {
             job.DefaultMediaOutputFileName = Path.GetFileName( TargetFileName );
             // Progress is scaled by pass: on pass 1 of 2 at 50 percent this reports 0.25, and on
             // pass 2 of 2 at 50 percent 0.75, so the value ranges 0 to 1 rather than 0 to 100.
-            job.EncodeProgress += ( sender, e ) => OnProgressChanged( ( e.CurrentPass - 1 + e.Progress / 100.0D ) / (double)e.TotalPasses );
+            job.EncodeProgress += ( sender, e ) => OnProgressChanged( ( e.CurrentPass - 1 + e.Progress / 100.0D ) / e.TotalPasses );
 
             // Encode blocks until done, so completion is signalled synchronously on the calling
             // thread.
