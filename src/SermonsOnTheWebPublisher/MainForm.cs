@@ -698,7 +698,7 @@ namespace SermonsOnTheWebPublisher
       request.Credentials = DerivedSettings.AdminCredential;
       request.PreAuthenticate = true;
       request.Method = "POST";
-      request.UserAgent = (((ProductName + '/') + Application.ProductVersion));
+      request.UserAgent = ProductName + '/' + Application.ProductVersion;
       request.ContentType = "application/x-www-form-urlencoded";
 
       ASCIIEncoding encoding = new ASCIIEncoding();
@@ -782,7 +782,7 @@ namespace SermonsOnTheWebPublisher
       UploadTrackingWebClient client = (UploadTrackingWebClient)task.WorkState;
       if (client != null)
         {
-        UploadProgressChangedEventArgs progress = ((UploadTrackingWebClient)task.WorkState).Progress;
+        UploadProgressChangedEventArgs progress = client.Progress;
         if (progress != null)
           return progress.ProgressPercentage / 100.0;
         }
@@ -825,18 +825,18 @@ namespace SermonsOnTheWebPublisher
           new Point(31, 34)
         };
 
-      const int right = 60;
-      const int bottom = 110;
+      const int width = 60;
+      const int height = 110;
 
-      int l = descriptionLabel.Left + 6, t = descriptionLabel.Bottom + 2;
+      int left = descriptionLabel.Left + 6, top = descriptionLabel.Bottom + 2;
       Rectangle rectangle = new Rectangle(0, 0, Width, Height);
-      Rectangle arrowRect = new Rectangle(l, t, right, bottom);
+      Rectangle arrowRect = new Rectangle(left, top, width, height);
       for (int i = 0; i < points.Length; ++i)
         {
         // The arrow points are designed with an origin of (12, 15) and are shifted here so that
-        // corner sits at (l, t), just below the description label.
-        points[i].X += l - 12;
-        points[i].Y += t - 15;
+        // corner sits at (left, top), just below the description label.
+        points[i].X += left - 12;
+        points[i].Y += top - 15;
         }
 
       Brush brushBackground = new LinearGradientBrush(rectangle, Color.LightYellow, Color.LightBlue, LinearGradientMode.ForwardDiagonal);

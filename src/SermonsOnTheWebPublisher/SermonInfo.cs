@@ -11,8 +11,9 @@ namespace SermonsOnTheWebPublisher
 		{
 			// Empty by default; null is rejected, so callers can use the value without null
 			// checks.
-			get { return _title;
-			} set { _title = NonNullValue(value); }}
+			get { return _title; }
+			set { _title = NonNullValue(value); }
+		}
 		
 		/// <summary>Gets or sets the speaker ID.</summary>
 		/// <exception cref="ArgumentNullException">An attempt was made to set the property to a <see langword="null"/> value.</exception>

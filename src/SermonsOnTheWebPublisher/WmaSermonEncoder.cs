@@ -11,7 +11,7 @@ namespace SermonsOnTheWebPublisher
 		/// <param name="targetFileName">See <see cref="SermonEncoder.TargetFileName"/>.</param>
 		/// <param name="info">See <see cref="SermonEncoder.SermonInfo"/>.</param>
 		public WmaSermonEncoder(String sourceFileName, String targetFileName, SermonInfo info) :
-			base(@"" + sourceFileName, targetFileName, info)
+			base(sourceFileName, targetFileName, info)
 		{
 		}
 
